@@ -1,6 +1,7 @@
 // The example host: stands in for the engine's player. It builds the scene (Scene.cs) as level 0,
 // runs frames and plays typed commands, printing the screen as text after each.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -52,17 +53,17 @@ public static class Host
                     return "no button calls " + words[1];
                 }
                 method.Invoke(GameManager.instance, null);
-                Engine.Frame();
+                Engine.Run(2 * Engine.FrameTime);
                 break;
             case "drag":
-                Drag(float.Parse(words[1]), float.Parse(words[2]));
+                Drag(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                 break;
             case "key":
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
-                Engine.Frame();
+                Engine.Run(2 * Engine.FrameTime);
                 break;
             case "wait":
-                Engine.Run(float.Parse(words[1]));
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "quit":
                 Application.Quit();

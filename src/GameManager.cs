@@ -917,13 +917,14 @@ public class GameManager : MonoBehaviour {
     {
 
         // numOfLoads is static, so the service connection and purchase setup run once per process
-        // even though the scene reloads.
+        // even though the scene reloads. The purchase handler is added on every enable, since
+        // OnDisable removes it.
+        UM_InAppPurchaseManager.OnPurchaseFlowFinishedAction += OnPurchaseFlowFinishedAction;
         if (numOfLoads < 1)
         {
             SA_Singleton<UM_GameServiceManager>.Instance.Connect();
             SA_Singleton<UM_InAppPurchaseManager>.instance.Init();
           
-            UM_InAppPurchaseManager.OnPurchaseFlowFinishedAction += OnPurchaseFlowFinishedAction;
             numOfLoads++;
             print(numOfLoads);
         }

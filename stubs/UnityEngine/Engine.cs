@@ -39,6 +39,7 @@ namespace UnityEngine
         {
             levelBuilder = builder;
             HasQuit = false;
+            ForEachLive("OnDisable");
             DropScene();
             builder();
         }
