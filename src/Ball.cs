@@ -232,8 +232,9 @@ public class Ball : MonoBehaviour
         yield return null;
         // Only the coroutine that sees the full count promotes NextFirstBall to slot 0 and
         // re-enables input. The extra frame above lets the other landing coroutines reach this
-        // point too.
-        if (GameManager.instance.tempLastReleasedNumberOfBalls == GameManager.instance.ReachedBackToDownAfterRelease)
+        // point too. A ball that ends its slide after input is back on counts again, but does not
+        // promote a second time.
+        if (GameManager.instance.tempLastReleasedNumberOfBalls == GameManager.instance.ReachedBackToDownAfterRelease && GameManager.instance.canDragAndRelease == false)
         {
             GameManager.instance.FirstBall = GameManager.instance.NextFirstBall;
             GameManager.instance.FirstBall.GetComponent<Ball>().PositionInArray = 0;

@@ -39,4 +39,16 @@ public class RuleTests : Session
         Assert.Equal(1, game.lineScore);
         Assert.Equal(0, game.currentScore);
     }
+
+    [Fact]
+    public void EachTurnBringsOneRowEvenWhenBallsLandFramesApart()
+    {
+        UnityEngine.Random.InitState(6);
+        Do("tap DisableHelpScreen", "tap StartGamePlay", "wait 1");
+        for (int turn = 1; turn <= 7; turn++)
+        {
+            Do("drag " + ((turn * 37) % 200 - 100) + " -200", "wait 8");
+            Assert.Equal(turn + 1, game.lineScore);
+        }
+    }
 }

@@ -247,7 +247,7 @@ namespace UnityEngine
                 }
                 if (script != null && !active)
                 {
-                    StopCoroutines(c => c.owner == script);
+                    StopCoroutines(c => ReferenceEquals(c.owner, script));
                 }
             }
             foreach (Transform child in obj.transform.children.ToArray())
@@ -281,8 +281,8 @@ namespace UnityEngine
                 if (script != null)
                 {
                     scripts.Remove(script);
-                    StopCoroutines(c => c.owner == script);
-                    invokes.RemoveAll(i => i.owner == script);
+                    StopCoroutines(c => ReferenceEquals(c.owner, script));
+                    invokes.RemoveAll(i => ReferenceEquals(i.owner, script));
                 }
             }
             foreach (Transform child in obj.transform.children)

@@ -239,7 +239,7 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName)
         {
-            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+            Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
         }
 
         /// <summary>Runs the routine at once up to its first yield; it goes on in the frame loop.</summary>
@@ -253,12 +253,12 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
-            Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
+            Engine.StopCoroutines(c => ReferenceEquals(c.owner, this) && c.routine == routine);
         }
 
         public void StopAllCoroutines()
         {
-            Engine.StopCoroutines(c => c.owner == this);
+            Engine.StopCoroutines(c => ReferenceEquals(c.owner, this));
         }
     }
 
