@@ -2,7 +2,6 @@
 // reload and quit, with Time, Application, Input, PlayerPrefs, Debug and Screen. The host registers
 // its scene builder, sets input and steps frames through Engine; nothing is rendered.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -39,9 +38,15 @@ namespace UnityEngine
         {
             levelBuilder = builder;
             HasQuit = false;
+            BuildLevel();
+        }
+
+        /// <summary>OnDisable on every live script, then the scene is dropped and built again; static fields stay.</summary>
+        static void BuildLevel()
+        {
             ForEachLive("OnDisable");
             DropScene();
-            builder();
+            levelBuilder();
         }
 
         /// <summary>Sets the mouse for the next frame; pressing and releasing are worked out from the last call.</summary>
@@ -120,9 +125,7 @@ namespace UnityEngine
             if (levelPending)
             {
                 levelPending = false;
-                ForEachLive("OnDisable");
-                DropScene();
-                levelBuilder();
+                BuildLevel();
             }
         }
 
@@ -323,7 +326,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)Engine.time; } }
     }
 
     public static class Application
@@ -352,7 +354,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         R
     }

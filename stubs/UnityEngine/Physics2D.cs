@@ -102,10 +102,6 @@ namespace UnityEngine
             int parts = Math.Max(1, (int)Math.Ceiling(travel.magnitude / circle.radius));
             for (int part = 0; part < parts; part++)
             {
-                if (!circle.Takes())
-                {
-                    return;
-                }
                 body.transform.position += (Vector3)(body.velocity * (Step / parts));
                 foreach (BoxCollider2D box in boxes)
                 {
