@@ -67,7 +67,10 @@ namespace UnityEngine
             copy.transform.eulerAngles = original.transform.eulerAngles;
             foreach (Component component in original.components)
             {
-                map[component] = copy.Add((Component)Activator.CreateInstance(component.GetType()));
+                if (!(component is Transform))
+                {
+                    map[component] = copy.Add((Component)Activator.CreateInstance(component.GetType()));
+                }
             }
             foreach (Transform child in original.transform.children)
             {
