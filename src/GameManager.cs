@@ -845,7 +845,7 @@ public class GameManager : MonoBehaviour {
     {
         Share();
     }
-    public void abc(IShareResult result)
+    public void OnShareLinkResult(IShareResult result)
     {
         // A share result is ignored once a revive has already happened, because
         // ContinueGamePlayAfterDeath sets alreadyCallbackCalled.
@@ -903,7 +903,7 @@ public class GameManager : MonoBehaviour {
            "Ball Shooter",
            toShareText,
            new Uri("http://i.imgur.com/T3K0Nxn.png"),
-           abc
+           OnShareLinkResult
         );
         // The browser fallback revives after a further 2 s whether or not the share completed.
         // alreadyCallbackCalled stops the callback from reviving a second time.
