@@ -32,7 +32,7 @@ public class Ball : MonoBehaviour
         if (GameManager.instance.FirstBall == gameObject)
         {
             GameManager.instance.canDragAndRelease = true;
-            GameManager.instance.OnlyNumberOfTextUsed.gameObject.SetActive(true);
+            GameManager.instance.OnlyNumberOfTextUsed.SetActive(true);
         }
     }
 
@@ -118,12 +118,12 @@ public class Ball : MonoBehaviour
                             {
                                 if (GameManager.instance.OnlyNumberOfTextUsed.transform.parent != GameManager.instance.InstantiatedBallsInDragAndRelease[count].transform)
                                 {
-                                    Destroy(GameManager.instance.InstantiatedBallsInDragAndRelease[count].gameObject);
+                                    Destroy(GameManager.instance.InstantiatedBallsInDragAndRelease[count]);
                                 }
                                 else
                                 {
                                     GameManager.instance.OnlyNumberOfTextUsed.transform.parent = null;
-                                    Destroy(GameManager.instance.InstantiatedBallsInDragAndRelease[count].gameObject);
+                                    Destroy(GameManager.instance.InstantiatedBallsInDragAndRelease[count]);
                                 }
                             }
                         }
@@ -176,7 +176,7 @@ public class Ball : MonoBehaviour
     public void ApplyForce(Vector2 dir)
     {
         gameObject.GetComponent<CircleCollider2D>().enabled = true;
-        rigid.AddForce(((Vector2)dir));
+        rigid.AddForce(dir);
     }
     /// <summary>
     /// Slides a landed ball to the shared launch x on the floor at y -7.2 and waits for the whole
@@ -255,12 +255,12 @@ public class Ball : MonoBehaviour
         {
             if (GameManager.instance.OnlyNumberOfTextUsed.transform.parent != obj.transform)
             {
-                Destroy((GameObject)obj);
+                Destroy(obj);
             }
             else
             {
                 GameManager.instance.OnlyNumberOfTextUsed.transform.parent = null;
-                Destroy(obj.gameObject);
+                Destroy(obj);
             }
         }
 
@@ -271,7 +271,7 @@ public class Ball : MonoBehaviour
             {
                 if (GameManager.instance.InstantiatedBallsInDragAndRelease[count] != GameManager.instance.InstantiatedBallsInDragAndRelease[0])
                 {
-                    Destroy(GameManager.instance.InstantiatedBallsInDragAndRelease[count].gameObject);
+                    Destroy(GameManager.instance.InstantiatedBallsInDragAndRelease[count]);
                 }
             }
         }

@@ -225,11 +225,11 @@ public class GameManager : MonoBehaviour {
                     }
                 }
             }
-            var temp = Instantiate(instance.BallPrefab, startPositionForBallPrefab, Quaternion.identity) as GameObject;
+            var temp = Instantiate(instance.BallPrefab, startPositionForBallPrefab, Quaternion.identity);
             temp.transform.parent = BallsParent.transform;
             temp.name = "" + temp.name +" "+ tempNumberOfBalls;
 
-            instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls] = temp.gameObject;
+            instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls] = temp;
             instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls].GetComponent<Ball>().ApplyForce(dir);
             instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls].GetComponent<Ball>().PositionInArray = tempNumberOfBalls;
             tempNumberOfBalls--;
@@ -283,12 +283,12 @@ public class GameManager : MonoBehaviour {
         isDead = false;
        
         canDeletePowerUpsNow = false;
-        var temp = Instantiate(BallPrefab, Vector3.up * -7.2f, Quaternion.identity) as GameObject;
+        var temp = Instantiate(BallPrefab, Vector3.up * -7.2f, Quaternion.identity);
         temp.transform.parent = BallsParent.transform;
-        FirstBall = temp.gameObject;
+        FirstBall = temp;
         FirstBall.GetComponent<Ball>().isFirstBall = true;
         InstantiatedBallsInDragAndRelease[0] = FirstBall;
-        OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.up * 0, Quaternion.identity) as GameObject;
+        OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.up * 0, Quaternion.identity);
         OnlyNumberOfTextUsed.transform.parent = FirstBall.transform;
         OnlyNumberOfTextUsed.transform.localPosition = new Vector3(-0.3f, 0.9f, 0);
         numberOfTimeVideoAdShown = 0;
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour {
     
     public void InstantiateAtInitialPosition()
     {
-        InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs] = Instantiate(RowPrefab, InitialPosition, Quaternion.identity) as GameObject;
+        InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs] = Instantiate(RowPrefab, InitialPosition, Quaternion.identity);
         InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs].name = "" + InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs].name +" : "+ numberOfInstantiatedRowPrefabs;
         InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs].SetActive(true);
 
@@ -1074,14 +1074,14 @@ public class GameManager : MonoBehaviour {
         }
         isDead = false;
         canDeletePowerUpsNow = false;
-        InstantiatedBallsInDragAndRelease[0] = Instantiate(BallPrefab, tempXPosition, Quaternion.identity) as GameObject;
+        InstantiatedBallsInDragAndRelease[0] = Instantiate(BallPrefab, tempXPosition, Quaternion.identity);
         InstantiatedBallsInDragAndRelease[0].transform.parent = BallsParent.transform;
-        FirstBall = InstantiatedBallsInDragAndRelease[0].gameObject;
+        FirstBall = InstantiatedBallsInDragAndRelease[0];
         FirstBall.GetComponent<Ball>().isFirstBall = true;
         InstantiatedBallsInDragAndRelease[0] = FirstBall;
         if (OnlyNumberOfTextUsed == null)
         {
-            OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.up * 0, Quaternion.identity) as GameObject;
+            OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.up * 0, Quaternion.identity);
         }
         OnlyNumberOfTextUsed.transform.parent = FirstBall.transform;
         OnlyNumberOfTextUsed.transform.localPosition = new Vector3(-0.3f, 0.9f, 0);
@@ -1171,7 +1171,7 @@ public class GameManager : MonoBehaviour {
         {
             if(!isDead)
             {
-                InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs] = Instantiate(RowPrefab, InitialPosition, Quaternion.identity) as GameObject;
+                InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs] = Instantiate(RowPrefab, InitialPosition, Quaternion.identity);
                 InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs].name = "" + InstantiatedRowPrefabs[numberOfInstantiatedRowPrefabs].name + " : " + numberOfInstantiatedRowPrefabs;
 
                 for (int w = 0; w < 7; w++)

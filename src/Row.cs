@@ -79,7 +79,7 @@ public class Row : MonoBehaviour
 
     void CreateItem(int w)
     {
-        var item = Instantiate(Objects[TypeOfObjectInRow[w].TypeOfObject], transform.position + new Vector3(w - 3, 0, 0), Quaternion.identity) as GameObject;
+        var item = Instantiate(Objects[TypeOfObjectInRow[w].TypeOfObject], transform.position + new Vector3(w - 3, 0, 0), Quaternion.identity);
         item.transform.parent = transform;
         InstantiatedObjectsInRow[w] = item;
         IsObstacleActive[w] = 1;

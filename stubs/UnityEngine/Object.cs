@@ -39,10 +39,10 @@ namespace UnityEngine
         }
 
         /// <summary>Copies a GameObject's tree with its components to a new root object at position.</summary>
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var map = new Dictionary<Object, Object>();
-            GameObject copy = CopyTree((GameObject)original, null, map);
+            GameObject copy = CopyTree(original as GameObject, null, map);
             foreach (var pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
@@ -51,7 +51,7 @@ namespace UnityEngine
                 }
             }
             copy.transform.position = position;
-            return copy;
+            return copy as T;
         }
 
         static GameObject CopyTree(GameObject original, Transform parent, Dictionary<Object, Object> map)
