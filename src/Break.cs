@@ -69,7 +69,7 @@ public class Break : MonoBehaviour
         ObjectBreak.transform.parent = null;
         ObjectBreak.transform.position = new Vector3( this.gameObject.transform.position.x,0, 0);
         ObjectBreak.transform.parent = this.gameObject.transform;
-        ObjectBreak.transform.position += Vector3.up *1;
+        ObjectBreak.transform.position += Vector3.up;
         GameManager.instance.PlayThisAudio(GameManager.instance.Laser, GameManager.instance.LaserAudioEffectSource, 0.125f);
         disableCount++;
         ObjectBreak.transform.parent = null;

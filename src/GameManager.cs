@@ -283,12 +283,11 @@ public class GameManager : MonoBehaviour {
         isDead = false;
        
         canDeletePowerUpsNow = false;
-        var temp = Instantiate(BallPrefab, Vector3.up * -7.2f, Quaternion.identity);
-        temp.transform.parent = BallsParent.transform;
-        FirstBall = temp;
+        FirstBall = Instantiate(BallPrefab, Vector3.up * -7.2f, Quaternion.identity);
+        FirstBall.transform.parent = BallsParent.transform;
         FirstBall.GetComponent<Ball>().isFirstBall = true;
         InstantiatedBallsInDragAndRelease[0] = FirstBall;
-        OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.up * 0, Quaternion.identity);
+        OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.zero, Quaternion.identity);
         OnlyNumberOfTextUsed.transform.parent = FirstBall.transform;
         OnlyNumberOfTextUsed.transform.localPosition = new Vector3(-0.3f, 0.9f, 0);
         numberOfTimeVideoAdShown = 0;
@@ -1081,7 +1080,7 @@ public class GameManager : MonoBehaviour {
         InstantiatedBallsInDragAndRelease[0] = FirstBall;
         if (OnlyNumberOfTextUsed == null)
         {
-            OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.up * 0, Quaternion.identity);
+            OnlyNumberOfTextUsed = Instantiate(NumberOfTextPrefab, Vector3.zero, Quaternion.identity);
         }
         OnlyNumberOfTextUsed.transform.parent = FirstBall.transform;
         OnlyNumberOfTextUsed.transform.localPosition = new Vector3(-0.3f, 0.9f, 0);
@@ -1139,7 +1138,6 @@ public class GameManager : MonoBehaviour {
         if (ShouldGamePlayBeRestored == 1 && SavedNumberOfRows<8)
         {
             
-            int tempLocal = 0;
             // The bound is inclusive because SavedNumberOfRows holds the index of the last saved
             // row, not a count. For example, a value of 2 loads rows 0, 1 and 2.
             for (int i = 0; i <= SavedNumberOfRows; i++)
@@ -1152,16 +1150,15 @@ public class GameManager : MonoBehaviour {
                     // in SaveStateOfGamePlay and the rebuild loop in InstantiateAccordingly.
                     for (int a = 0; a < 7; a++)
                     {
-                        RowData[tempLocal].ObstaclesObject[a] = PlayerPrefs.GetInt("RowData" + tempLocal + "ObstaclesObject" + a);
-                        RowData[tempLocal].ObstaclesTypeOfObject[a] = PlayerPrefs.GetInt("RowData" + tempLocal + "ObstaclesTypeOfObject" + a);
+                        RowData[i].ObstaclesObject[a] = PlayerPrefs.GetInt("RowData" + i + "ObstaclesObject" + a);
+                        RowData[i].ObstaclesTypeOfObject[a] = PlayerPrefs.GetInt("RowData" + i + "ObstaclesTypeOfObject" + a);
 
-                        RowData[tempLocal].IsObstacleActive[a] = PlayerPrefs.GetInt("RowData" + tempLocal + "IsObstacleActive" + a);
-                        RowData[tempLocal].ValueOfObstacle[a] = PlayerPrefs.GetInt("RowData" + tempLocal + "ValueOfObstacle" + a);
+                        RowData[i].IsObstacleActive[a] = PlayerPrefs.GetInt("RowData" + i + "IsObstacleActive" + a);
+                        RowData[i].ValueOfObstacle[a] = PlayerPrefs.GetInt("RowData" + i + "ValueOfObstacle" + a);
                     }
-                    RowData[tempLocal].currentYPositionNumber = PlayerPrefs.GetInt("RowData" + tempLocal + "currentYPositionNumber");
+                    RowData[i].currentYPositionNumber = PlayerPrefs.GetInt("RowData" + i + "currentYPositionNumber");
                     
                 }
-                tempLocal++;
             }
         }
     }
