@@ -206,18 +206,18 @@ public class Ball : MonoBehaviour
         }
         if (GameManager.instance.tempLastReleasedNumberOfBalls != GameManager.instance.ReachedBackToDownAfterRelease)
         {
-            int tempNum=0;
+            int landedBalls=0;
             for(int count=0;count< GameManager.instance.BallsParent.transform.childCount;count++)
             {
                 // A ball counts as down when its y is below -7.198, just above the floor line at
                 // -7.2, which allows for float drift.
                 if(GameManager.instance.BallsParent.transform.GetChild(count).transform.position.y<-7.198f)
                 {
-                    tempNum++;
+                    landedBalls++;
                 }
 
             }
-            GameManager.instance.ReachedBackToDownAfterRelease = tempNum;
+            GameManager.instance.ReachedBackToDownAfterRelease = landedBalls;
         }
         if (GameManager.instance.NextFirstBall != obj)
         {

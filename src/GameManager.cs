@@ -225,11 +225,11 @@ public class GameManager : MonoBehaviour {
                     }
                 }
             }
-            var temp = Instantiate(instance.BallPrefab, startPositionForBallPrefab, Quaternion.identity);
-            temp.transform.parent = BallsParent.transform;
-            temp.name = "" + temp.name +" "+ tempNumberOfBalls;
+            var ball = Instantiate(instance.BallPrefab, startPositionForBallPrefab, Quaternion.identity);
+            ball.transform.parent = BallsParent.transform;
+            ball.name = "" + ball.name +" "+ tempNumberOfBalls;
 
-            instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls] = temp;
+            instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls] = ball;
             instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls].GetComponent<Ball>().ApplyForce(dir);
             instance.InstantiatedBallsInDragAndRelease[tempNumberOfBalls].GetComponent<Ball>().PositionInArray = tempNumberOfBalls;
             tempNumberOfBalls--;
@@ -554,21 +554,21 @@ public class GameManager : MonoBehaviour {
                     // array.
                     if (rowObject.transform.position.y < -6f)
                     {
-                        int temp = 0;
+                        int slot = 0;
                         for (int a = 0; a < InstantiatedRowPrefabs.Length; a++)
                         {
                             if (rowObject == InstantiatedRowPrefabs[a])
                             {
-                                temp = a;
+                                slot = a;
                                 break;
                             }
                         }
-                        temp++;
-                        if (temp > InstantiatedRowPrefabs.Length - 1)
+                        slot++;
+                        if (slot > InstantiatedRowPrefabs.Length - 1)
                         {
-                            temp = 0;
+                            slot = 0;
                         }
-                        DisableThisRowAfterRevive = temp;
+                        DisableThisRowAfterRevive = slot;
                         Destroy(rowObject);
                     }
                 }
