@@ -905,7 +905,8 @@ public class GameManager : MonoBehaviour {
            OnShareLinkResult
         );
         // The browser fallback revives after a further 2 s whether or not the share completed.
-        // alreadyCallbackCalled stops the callback from reviving a second time.
+        // ContinueGamePlayAfterDeath runs once until the next GameOver, so the fallback and the
+        // callback do not both revive.
         Invoke("shareByBrowser",1f);
     }
     public void Rate()
@@ -1041,6 +1042,10 @@ public class GameManager : MonoBehaviour {
     }
     public void ContinueGamePlayAfterDeath()
     {
+        if (alreadyCallbackCalled)
+        {
+            return;
+        }
         numberOfTimeVideoAdShown = 1;
         rewardedVideoAdOnlyOnce = true;
         PlayerPrefs.SetInt("rewardedVideoAdOnlyOnce", 1);
