@@ -306,7 +306,7 @@ public class GameManager : MonoBehaviour {
             FirstBall.transform.position = new Vector3(PlayerPrefs.GetFloat("BallPosX"), PlayerPrefs.GetFloat("BallPosY"), PlayerPrefs.GetFloat("BallPosZ"));
             if(FirstBall.transform.position.y >-7.2f)
             {
-                FirstBall.transform.position = Vector3.up * -7.2f;
+                FirstBall.transform.position = new Vector3(FirstBall.transform.position.x, -7.2f, FirstBall.transform.position.z);
             }
             if (SavedNumberOfRows == 8)
             {
