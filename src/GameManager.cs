@@ -244,9 +244,7 @@ public class GameManager : MonoBehaviour {
     public void DestroyThis(GameObject obj, float time)
     {
         destroyThisObj = obj;
-        // Only one pending object is kept. A second call before the delay ends replaces the first,
-        // so the earlier object is never destroyed by this path.
-        Invoke("DestroyNow", time);
+        Destroy(obj, time);
     }
     public void DestroyNow()
     {

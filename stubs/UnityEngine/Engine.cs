@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static List<Object> destroyQueue = new List<Object>();
+        internal static List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
         internal static double time;
         internal static int frameCount;
         static Action levelBuilder;
@@ -115,6 +116,11 @@ namespace UnityEngine
             }
             Physics2D.Simulate(Time.deltaTime);
             RunCoroutines(true);
+            foreach (var delayed in delayedDestroys.FindAll(d => d.Value <= time))
+            {
+                delayedDestroys.Remove(delayed);
+                destroyQueue.Add(delayed.Key);
+            }
             foreach (Object obj in destroyQueue.ToArray())
             {
                 DestroyNow(obj);
@@ -309,6 +315,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
+            delayedDestroys.Clear();
             Physics2D.contacts.Clear();
         }
 

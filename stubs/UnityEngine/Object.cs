@@ -38,6 +38,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Destroys the object at the end of the frame in which t seconds of game time have passed.</summary>
+        public static void Destroy(Object obj, float t)
+        {
+            Engine.delayedDestroys.Add(new KeyValuePair<Object, double>(obj, Engine.time + t));
+        }
+
         /// <summary>Copies a GameObject's tree with its components to a new root object at position.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
