@@ -806,6 +806,8 @@ public class GameManager : MonoBehaviour {
 
             SoundButton.color = Color.grey;
             SoundButton1.color = Color.grey;
+            MusicOffLineObj.enabled = true;
+            MusicOffLineObj1.enabled = true;
             PlayerPrefs.SetInt("SoundOff", 1);
         }
     }
