@@ -181,7 +181,7 @@ public class Ball : MonoBehaviour
     /// <summary>
     /// Slides a landed ball to the shared launch x on the floor at y -7.2 and waits for the whole
     /// volley. The first ball to land, when the counter is 0, sets that x and becomes
-    /// NextFirstBall.
+    /// NextFirstBall; once every ball has launched, the count text moves to it.
     /// </summary>
     IEnumerator MoveTowardsNewXPostion(GameObject obj)
     {
@@ -191,7 +191,7 @@ public class Ball : MonoBehaviour
         {
             GameManager.instance.NextFirstBall = obj;
             GameManager.instance.CurrentXPositionForMonster = obj.transform.position.x;
-            if(GameManager.instance.tempLastReleasedNumberOfBalls==GameManager.instance.ReachedBackToDownAfterRelease)
+            if(GameManager.instance.tempNumberOfBalls==GameManager.instance.ReachedBackToDownAfterRelease)
             {
                 GameManager.instance.OnlyNumberOfTextUsed.transform.parent = GameManager.instance.NextFirstBall.transform;
                 GameManager.instance.OnlyNumberOfTextUsed.transform.localPosition= new Vector3(-0.3f, 0.9f, 0); 
