@@ -16,8 +16,7 @@ namespace UnityEngine
         internal static List<MonoBehaviour> scripts = new List<MonoBehaviour>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Invocation> invokes = new List<Invocation>();
-        internal static List<Object> destroyQueue = new List<Object>();
-        internal static List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
+        internal static List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         internal static double time;
         internal static int frameCount;
         static Action levelBuilder;
@@ -116,16 +115,11 @@ namespace UnityEngine
             }
             Physics2D.Simulate(Time.deltaTime);
             RunCoroutines(true);
-            foreach (var delayed in delayedDestroys.FindAll(d => d.Value <= time))
+            foreach (var due in destroyQueue.FindAll(d => d.Value <= time))
             {
-                delayedDestroys.Remove(delayed);
-                destroyQueue.Add(delayed.Key);
+                destroyQueue.Remove(due);
+                DestroyNow(due.Key);
             }
-            foreach (Object obj in destroyQueue.ToArray())
-            {
-                DestroyNow(obj);
-            }
-            destroyQueue.Clear();
             Input.mouseDown = Input.mouseUp = false;
             Input.keys.Clear();
             if (levelPending)
@@ -315,7 +309,6 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
-            delayedDestroys.Clear();
             Physics2D.contacts.Clear();
         }
 

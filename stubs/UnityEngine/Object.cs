@@ -32,16 +32,13 @@ namespace UnityEngine
         /// <summary>Destroys the object at the end of the frame.</summary>
         public static void Destroy(Object obj)
         {
-            if (!ReferenceEquals(obj, null))
-            {
-                Engine.destroyQueue.Add(obj);
-            }
+            Destroy(obj, 0);
         }
 
         /// <summary>Destroys the object at the end of the frame in which t seconds of game time have passed.</summary>
         public static void Destroy(Object obj, float t)
         {
-            Engine.delayedDestroys.Add(new KeyValuePair<Object, double>(obj, Engine.time + t));
+            Engine.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Engine.time + t));
         }
 
         /// <summary>Copies a GameObject's tree with its components to a new root object at position.</summary>
